@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// This has no behaviour yet.
+/// </summary>
+public class DataManager : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+}
