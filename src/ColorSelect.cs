@@ -144,9 +144,9 @@ public class ColorSelect : MonoBehaviour
             default:
                 break;
         }
-        // The block named handle824_script is left unpainted; FindWithTag returns null when
-        // nothing has the tag, and .name then throws.
-        if (GameObject.FindWithTag("FocusBlock").name != "handle824_script")
+        // The block named handle824_script is left unpainted; with no focused block only the spawn
+        // colour and the check mark change.
+        if (GameObject.FindWithTag("FocusBlock") && GameObject.FindWithTag("FocusBlock").name != "handle824_script")
         {
 
             GameObject thiss = GameObject.FindWithTag("FocusBlock");

@@ -570,7 +570,7 @@ public class Load : MonoBehaviour
 
     /// <summary>
     /// This builds a whole design into blocks_parent after clearing any step guides. If folderName
-    /// equals persistentDataPath the file is read from disk. Otherwise it is loaded as a TextAsset
+    /// is persistentDataPath or a folder under it the file is read from disk. Otherwise it is loaded as a TextAsset
     /// from Resources/BlockData/{folderName}, and a missing asset there fails on .text.
     /// </summary>
     public void LoadCtrl(string blockText)
@@ -591,7 +591,7 @@ public class Load : MonoBehaviour
         centerObject.SetActive(false);
 
         string xml;
-        if (folderName == Application.persistentDataPath)
+        if (folderName.StartsWith(Application.persistentDataPath))
         {
             xml = System.IO.File.ReadAllText(folderName + "/" + blockText);
         }
@@ -728,7 +728,7 @@ public class Load : MonoBehaviour
         }
         step = 0;
         string xml;
-        if (folderName == Application.persistentDataPath)
+        if (folderName.StartsWith(Application.persistentDataPath))
         {
             xml = System.IO.File.ReadAllText(folderName + "/" + blockText);
         }

@@ -41,11 +41,16 @@ public class MenuManagement : MonoBehaviour
 
     /// <summary>
     /// All panels are hidden first, and then the clicked one follows its own flag. The other flags
-    /// are not reset, so a panel that was hidden this way needs two clicks to open again.
+    /// are reset, so a panel that was hidden this way opens again with one click.
     /// </summary>
     public void ButtonAction(GameObject btn)
     {        
         AllHideMenu();
+        fileStatus &= btn.name == "Btn_FileMenu";
+        loadStatus &= btn.name == "Btn_LoadMenu";
+        modelStatus &= btn.name == "Btn_ModelMenu";
+        blockStatus &= btn.name == "Btn_BlockMenu";
+        searchStatus &= btn.name == "Btn_SearchMenu";
 
         switch (btn.name)
         {

@@ -60,10 +60,15 @@ public class SaveYesNo : MonoBehaviour
     }
 
     /// <summary>
-    /// No drops the current blocks without saving; it does not destroy them here before loading.
+    /// No drops the current blocks without saving before loading the selected file.
     /// </summary>
     public void SaveNoClick()
     {
+        for (int i = 0; i < blocks_parent.childCount; i++)
+        {
+            Destroy(blocks_parent.GetChild(i).gameObject);
+        }
+
         if (GameObject.FindWithTag("MadeGuide"))
         {
             GameObject[] madeGuides = GameObject.FindGameObjectsWithTag("MadeGuide");

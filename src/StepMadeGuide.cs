@@ -112,9 +112,9 @@ public class StepMadeGuide : MonoBehaviour
         step = 0;
         string content;
 
-        // The persistent data folder reads from disk; any other folder name is a Resources path
+        // The persistent data folder, or one under it, reads from disk; any other folder name is a Resources path
         // with no extension.
-        if (load_script.folderName == Application.persistentDataPath)
+        if (load_script.folderName.StartsWith(Application.persistentDataPath))
         {
             content = File.ReadAllText(load_script.folderName + "/" + blockText);
         }

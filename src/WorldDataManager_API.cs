@@ -257,7 +257,7 @@ public class WorldDataManager_API : MonoBehaviour
         // Body is {"positions":[[{"x":..,"z":..},..],..]}. System.Text.Json keeps the declared
         // property names.
         string jsonData = System.Text.Json.JsonSerializer.Serialize(new { positions }); // JSON 데이터 구조화
-        using (UnityWebRequest request = new UnityWebRequest("https://map-service.example/api/getdata", "POST"))
+        using (UnityWebRequest request = new UnityWebRequest(url + "/api/getdata", "POST"))
         {
             byte[] bodyRaw = Encoding.UTF8.GetBytes(jsonData);
             request.uploadHandler = new UploadHandlerRaw(bodyRaw);

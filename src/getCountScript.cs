@@ -6,6 +6,7 @@ using UnityEngine.Networking;
 public class getCountScript : MonoBehaviour
 {
     public static getCountScript instance; //싱글톤
+    public string apiUrl = "https://api.example";
     public Text email;
     public Text todayCount;
 
@@ -29,7 +30,7 @@ public class getCountScript : MonoBehaviour
         form.AddField("email", email.text);
  
         //함수및 함수의 결과값을 해당 경로로 보낸다
-        UnityWebRequest www = UnityWebRequest.Post("https://api.example/api/getcount", form);
+        UnityWebRequest www = UnityWebRequest.Post($"{apiUrl}/api/getcount", form);
         yield return www.SendWebRequest();
  
         //반환값을 받고 성공했는지 검사한다

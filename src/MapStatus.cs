@@ -1,0 +1,4 @@
+public enum MapStatus
+{
+    Map_20
+}
