@@ -72,7 +72,15 @@ namespace Server
                 {
                     return;
                 }
-                Handle(context);
+                // A connection the client dropped, or a request HttpListener answered itself (411), must not end the process.
+                try
+                {
+                    Handle(context);
+                }
+                catch (Exception)
+                {
+                    context.Response.Abort();
+                }
             }
         }
 
