@@ -182,9 +182,9 @@ public class BlockSort : MonoBehaviour
 
             bool isBreak = false;
 
-            // eb is retried until a pass adds nothing. brk counts consecutive misses, and reaching
-            // eb's size ends the loop.
-            while (sb.Count < pb.Count && !isBreak)
+            // eb is retried until it is empty or a pass adds nothing. brk counts consecutive misses,
+            // and reaching eb's size ends the loop.
+            while (sb.Count < pb.Count && eb.Count > 0 && !isBreak)
             {
                 int brk = 0;
 

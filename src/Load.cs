@@ -256,7 +256,7 @@ public class Load : MonoBehaviour
 
                     var item = WorldDataManager_API.Instance.BlockList.Find(block => block.X == wx && block.Z == wz);
 
-                    if(item.Block != null){
+                    if(item?.Block != null){
 
                     bool secret = item.Block.item_secret?.secret == 1;
                     if(item.Block.item_secret?.secret != 1) {

@@ -19,6 +19,7 @@ namespace Server
     {
         readonly HttpListener listener = new HttpListener();
         readonly List<JsonObject> items = new List<JsonObject>();
+        volatile bool stopped;
 
         /// <summary>The base address, "http://127.0.0.1:port", without a trailing slash.</summary>
         public string Url { get; private set; }
@@ -51,6 +52,7 @@ namespace Server
 
         public void Stop()
         {
+            stopped = true;
             listener.Close();
         }
 
@@ -68,7 +70,7 @@ namespace Server
                 {
                     context = listener.GetContext();
                 }
-                catch (Exception) when (!listener.IsListening)
+                catch (Exception) when (stopped)
                 {
                     return;
                 }
