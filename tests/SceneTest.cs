@@ -31,6 +31,7 @@ public abstract class SceneTest : IDisposable
             File.Copy(file, Path.Combine(Streaming, "myblocks", Path.GetFileName(file)));
         }
         Host.Setup();
+        if (SimpleFileBrowser.FileBrowser.IsOpen) SimpleFileBrowser.FileBrowser.Cancel();
         Engine.Reset();
         Application.logMessageReceived += Collect;
         Engine.LoadScene(scene);
