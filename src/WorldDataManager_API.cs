@@ -151,7 +151,7 @@ public class WorldDataManager_API : MonoBehaviour
         BlockList = itemList;
         // Wx/Wz are read now, not at request time, so the selection follows the latest text.
         selBlock = BlockList.Find(block => block.X == int.Parse(Wx) && block.Z == int.Parse(Wz));
-        if (selBlock.Block != null)
+        if (selBlock?.Block != null)
         {
             if (selBlock.Block.item_buy_url != null)
             {

@@ -36,8 +36,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
 
         public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-
-        public bool CompareTag(string tag) { return owner.tag == tag; }
     }
 
     public class Behaviour : Component
@@ -54,8 +52,6 @@ namespace UnityEngine
                 if (value) Engine.Wake(owner);
             }
         }
-
-        public bool isActiveAndEnabled { get { return isEnabled && owner.activeInHierarchy; } }
     }
 
     public class Coroutine : YieldInstruction
@@ -78,32 +74,10 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.finished = true; }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in Engine.coroutines)
-            {
-                if (co.routine == routine) co.finished = true;
-            }
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine co in Engine.coroutines)
-            {
-                if (co.runner == this) co.finished = true;
-            }
-        }
-
         public void Invoke(string methodName, float time)
         {
             Engine.invokes.Add(new Engine.PendingInvoke { target = this, method = methodName, due = Time.time + time });
         }
-
-        public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.target == this); }
-
-        public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => i.target == this && i.method == methodName); }
 
         public static void print(object message) { Debug.Log(message); }
     }

@@ -10,8 +10,6 @@ namespace UnityEngine
     {
         public static void Log(object message) { Write(message, "", LogType.Log); }
 
-        public static void LogWarning(object message) { Write(message, "", LogType.Warning); }
-
         public static void LogError(object message) { Write(message, Environment.StackTrace, LogType.Error); }
 
         public static void LogException(Exception exception)

@@ -69,8 +69,6 @@ namespace UnityEngine
             else foreach (GameObject g in Engine.Subtree(this)) foreach (Component c in g.components) c.enableSent = false;
         }
 
-        public bool CompareTag(string tag) { return this.tag == tag; }
-
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
         public Component AddComponent(Type type)

@@ -30,13 +30,9 @@ namespace UnityEngine
         public static float scrollWheel;
         public static Vector3 mousePosition;
 
-        public static int touchCount { get { return 0; } }
-
         public static bool GetKey(KeyCode key) { return keysHeld.Contains(key) || keysDown.Contains(key); }
 
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-
-        public static bool GetMouseButton(int button) { return buttonsHeld.Contains(button); }
 
         public static bool GetMouseButtonDown(int button) { return buttonsDown.Contains(button); }
 

@@ -41,8 +41,6 @@ namespace UnityEngine
         Vector3[] positions = new Vector3[2];
 
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-
-        public Vector3 GetPosition(int index) { return positions[index]; }
     }
 
     public class AudioSource : Behaviour
