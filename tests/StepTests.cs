@@ -89,6 +89,24 @@ public class StepTests : SceneTest
         Assert.Empty(Errors);
     }
 
+    // The blocks dropped on the confirm panel are gone before the first guide's physics step: it is not completed by them.
+    [Fact]
+    public void StepMade_OverBlocksStartsOnTheFirstGuide()
+    {
+        AudioSource sound = GameObject.FindWithTag("AudioManager").GetComponent<AudioSource>();
+        Run("click Cuboid_222");
+        Run("click Cuboid_222");
+        Run("click StepMadeClick");
+        Run("cancel");
+        Run("click 2.car");
+        Run("click car");
+        Run("click SaveNoClick");
+        Run("frames 2");
+        Assert.Equal(Vector3.zero, Guides.Single().transform.position);
+        Assert.Equal(0, sound.playCount);
+        Assert.Empty(Errors);
+    }
+
     [Fact]
     public void StepMade_LocalDesignsLastGuideShowsCompletion()
     {

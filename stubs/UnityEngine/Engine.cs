@@ -1,7 +1,7 @@
 // Stand-in for the Unity player loop (stubs/, not Unity's code). The host program calls Frame(); a frame
-// starts new components, sends the physics messages, Update, due Invokes and coroutines, posts to the
-// main thread, LateUpdate, then destroys what was destroyed and loads a requested scene. Exceptions
-// thrown by scripts are logged and the frame goes on.
+// carries out the destroys requested between frames, starts new components, sends the physics messages,
+// Update, due Invokes and coroutines, posts to the main thread, LateUpdate, then destroys what was
+// destroyed and loads a requested scene. Exceptions thrown by scripts are logged and the frame goes on.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -74,7 +74,7 @@ namespace UnityEngine
             SynchronizationContext.SetSynchronizationContext(context);
             Time.frameCount++;
             Time.time += Time.deltaTime;
-
+            DestroyQueued();
             foreach (MonoBehaviour b in Behaviours())
             {
                 if (!b.started && b.awoken && Live(b))
@@ -106,8 +106,7 @@ namespace UnityEngine
             {
                 if (b.started && Live(b)) Send(b, "LateUpdate");
             }
-            foreach (Object obj in destroyQueue.ToArray()) DestroyNow(obj);
-            destroyQueue.Clear();
+            DestroyQueued();
             if (pendingScene >= 0)
             {
                 int index = pendingScene;
@@ -115,6 +114,13 @@ namespace UnityEngine
                 LoadScene(index);
             }
             Input.EndFrame();
+        }
+
+        // What was destroyed since the last frame ended (by the host, between frames) is gone before this frame's physics.
+        static void DestroyQueued()
+        {
+            foreach (Object obj in destroyQueue.ToArray()) DestroyNow(obj);
+            destroyQueue.Clear();
         }
 
         static bool Live(Behaviour b) { return !b.destroyed && b.enabled && b.gameObject.activeInHierarchy; }
