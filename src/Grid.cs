@@ -21,6 +21,7 @@ public class Grid : MonoBehaviour
     public Image image_Grid;//우측 버튼 그리드 on/off
     public Image image_Detail; // 우측 상단 디테일 버튼 on/off
     public bool isDetailOn;
+    bool isDetail2On; // GridUpDown's own on/off, apart from GridUp's
 
     /// <summary>
     /// Half the grid's extent: lines run from -100 to 100, and the loop spaces them 2 apart.
@@ -161,12 +162,12 @@ public class Grid : MonoBehaviour
     /// </summary>
     public void GridUpDown()
         {
-        if (!isDetailOn)
+        if (!isDetail2On)
         {
             GridPanel.gameObject.SetActive(true);
             detailcounter2.gameObject.SetActive(true);
             DetailText2.text = "complete";
-            isDetailOn = !isDetailOn;
+            isDetail2On = !isDetail2On;
         }
         else
         {
@@ -178,7 +179,7 @@ public class Grid : MonoBehaviour
             detailcounter2.gameObject.SetActive(false);
             DetailText2.text = "Detail";
             GridPanel.gameObject.SetActive(false);
-            isDetailOn = !isDetailOn;
+            isDetail2On = !isDetail2On;
 
         }
 

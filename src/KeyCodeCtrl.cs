@@ -99,7 +99,6 @@ public class KeyCodeCtrl : MonoBehaviour
     public void EnterClick()
     {
         data_KeyCode = CSVReader.Read("KeyCode");
-        Debug.Log("real CheckExpire()=" + CheckExpire());
         if (inputText.text != "" && CheckExpire()) //입력한 값이 ""가 아니고, 키코드 입력 년도가 현재 년도와 같을때
         {
             if (inputText.text.Length == 13) //체크한 값이 13자(년,월,일,코드) 일때만 실행

@@ -993,7 +993,7 @@ public class Load : MonoBehaviour
             // by the whole-design loaders.
             createObject.transform.GetChild(0).localEulerAngles = new Vector3(rotx, roty, rotz);
             Material myMaterial = Instantiate(Resources.Load("Materials/" + color) as Material);
-            createObject.GetComponentInChildren<MeshRenderer>().material = myMaterial;
+            createObject.GetComponentInChildren<MeshRenderer>(true).material = myMaterial;
 
 
 

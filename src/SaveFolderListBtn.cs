@@ -37,11 +37,12 @@ public class SaveFolderListBtn : MonoBehaviour
             Destroy(transform.parent.GetChild(i).gameObject);
         }
 
-        // The "LOCAL FOLDER" label points to persistentDataPath/myblocks and lists its .xml files;
-        // Directory.GetFiles throws if that folder does not exist.
+        // The "LOCAL FOLDER" label points to persistentDataPath/myblocks, made if missing, and lists
+        // its .xml files.
         if (saveFolderBlocktext.text == "LOCAL FOLDER")
         {
             load_script.folderName = Application.persistentDataPath + "/myblocks";
+            Directory.CreateDirectory(load_script.folderName);
 
             string[] files = Directory.GetFiles(load_script.folderName, "*.xml");
 

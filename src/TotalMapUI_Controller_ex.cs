@@ -139,9 +139,6 @@ public class TotalMapUI_Controller_ex : MonoBehaviour
         itemList.Add(items3);
         itemList.Add(items4);
 
-        // 픽셀 세팅
-        PixelSetting();
-
         // 패널 세팅
         PanelSetting();
 
@@ -164,6 +161,9 @@ public class TotalMapUI_Controller_ex : MonoBehaviour
         // PixelSetting and the quadrant test below all measure from them.
         center_x *= 199;
         center_z *= 199;
+
+        // 픽셀 세팅
+        PixelSetting();
 
         // 20칸 시작 위치 좌표 세팅
         CoordinateSetting();

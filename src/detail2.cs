@@ -58,10 +58,11 @@ public class detail2 : MonoBehaviour
             currentValue = newValue;
         }
 
-        // In detail view, blocks on the chosen floor are moved under notthisblocks, and blocks
-        // already moved stay where they are.
+        // In detail view, the shown floor's blocks go back under blocks and those on the chosen
+        // floor are moved under notthisblocks.
         if(isDetailOn == true)
         {
+            resume();
             ToThisFloor();
         }
 

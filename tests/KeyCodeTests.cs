@@ -67,8 +67,12 @@ public class KeyCodeTests : SceneTest
     }
 
     [Fact]
-    public void KeyCode_ShortInput_ThrowsInCheckExpire()
+    public void KeyCode_EmptyInputIsIgnored_ShortInputThrowsInCheckExpire()
     {
+        Run("click Enter");
+        Assert.Empty(Errors);
+        Assert.True(Enter.interactable);
+
         Run("type InputField " + Year);
         Run("click Enter");
         Assert.Contains(Errors, e => e.Contains("ArgumentOutOfRangeException"));

@@ -48,6 +48,21 @@ public class MapTests : SceneTest
         Assert.Empty(Errors);
     }
 
+    // Each pan draws its own view's items (the test data about the origin), not the previous view's.
+    [Fact]
+    public void TotalMap_PanDrawsTheNewView()
+    {
+        Run("click MapAct");
+        Assert.Equal(18, Black());
+        Run("click OnRight");
+        Assert.Equal(0, Black());
+        Run("click OnLeft");
+        Assert.Equal(18, Black());
+        Assert.Empty(Errors);
+    }
+
+    static int Black() { return ((Texture2D)Find("WholeMap").GetComponent<RawImage>().texture).GetPixels().Count(c => c == Color.black); }
+
     // The centre rounds to a multiple of 199, the quadrant is taken from it (on an axis: the first), the cell index
     // from the distances / 20; EnterMinimap turns the cell into the minimap's start and direction.
     [Theory]

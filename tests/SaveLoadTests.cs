@@ -85,7 +85,12 @@ public class SaveLoadTests : SceneTest
     [Fact]
     public void Load_LocalFolderListsAndLoadsItsDesigns()
     {
-        Directory.CreateDirectory(Path.Combine(Persistent, "myblocks"));
+        Run("click LoadClick");
+        Run("cancel");
+        Run("click LOCAL FOLDER");
+        Assert.Equal(0, Find("Content").transform.childCount);
+        Assert.Empty(Errors);
+
         File.Copy(Path.Combine(Streaming, "myblocks", "house.xml"), Path.Combine(Persistent, "myblocks", "shed.xml"));
         Run("click LoadClick");
         Run("cancel");

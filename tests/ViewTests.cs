@@ -103,8 +103,6 @@ public class ViewTests : SceneTest
         Near(Find("Target").transform.position, Grid.xy.transform.position);
         Near(Find("Target").transform.position, Grid.xz.transform.position);
 
-        Run("click GridUpDown");
-        Assert.Null(Find("Detail2Panel"));
         Assert.False(Directory.Exists(shots));
         Run("key LeftControl P");
         Assert.False(Grid.isGridOn);
@@ -157,6 +155,27 @@ public class ViewTests : SceneTest
         Assert.True(blocks.gameObject.activeSelf);
         Assert.Equal(0, others.childCount);
         Assert.Equal(2, blocks.childCount);
+        Assert.Empty(Errors);
+    }
+
+    // In the floor view each step shows the new block's floor, and a confirmed floor replaces the shown one.
+    [Fact]
+    public void FloorView_StepLoadAndConfirmShowOnlyTheirFloor()
+    {
+        Transform shown = Find("NotThisBlocks").transform;
+        Run("frames 1");
+        Run("click sortDecision");
+        Run("frames 2");
+        Run("click StepLoadClick");
+        Run("pick house.xml");
+        Assert.Equal(1, shown.childCount);
+        for (int i = 0; i < 4; i++) Run("click Load.NextStep");
+        Assert.Equal(1, shown.childCount);
+        Near(2, shown.GetChild(0).position.y);
+
+        Run("type FloorInput 0");
+        Run("click OnConfirmClicked");
+        Assert.Equal(4, shown.childCount);
         Assert.Empty(Errors);
     }
 
