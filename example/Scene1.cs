@@ -299,9 +299,10 @@ public static class Scene1
         Btn("SetList", deformPanel, deformer.SetList);
         Btn("deform.XClick", deformPanel, deformer.XClick);
 
-        // Maps: MapUI (UI_Controller) with the total map, the minimap and the test panel, hidden until opened.
+        // Maps: UI_Controller on the canvas (it stays active for Ctrl+N); MapUI, the panel with the total map, the
+        // minimap and the test panel, hidden until opened.
         GameObject mapUI = Ui("MapUI", ui);
-        UI_Controller mapController = mapUI.AddComponent<UI_Controller>();
+        UI_Controller mapController = gc.AddComponent<UI_Controller>();
         Set(mapController, "myIO", ioObject);
         mapController.TotalMap = Ui("TotalMap", mapUI.transform);
         mapController.MiniMap = Ui("MiniMap", mapUI.transform);
@@ -313,7 +314,7 @@ public static class Scene1
         TotalMapUI_Controller_ex totalMap = mapController.TotalMap.AddComponent<TotalMapUI_Controller_ex>();
         mapController.TotalMap.AddComponent<TotalMapUI_Controller>();
         Transform total = mapController.TotalMap.transform;
-        Set(totalMap, "canvas", mapUI);
+        Set(totalMap, "canvas", gc);
         Set(totalMap, "wholeMap", Ui("WholeMap", total).AddComponent<RawImage>());
         for (int quadrant = 0; quadrant < 4; quadrant++)
         {

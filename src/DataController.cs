@@ -71,7 +71,7 @@ public class DataController : MonoBehaviour
     {
         Data myP_data = new Data();
         myP_data.email = MinimapManager.instance.GetEmail();
-        Debug.Log(MinimapManager.instance.MapUI.GetComponent<UI_Controller>().GetWorldItem());
+        Debug.Log(MinimapManager.instance.MapUI.GetComponentInParent<UI_Controller>(true).GetWorldItem());
         myP_data.worldPosition = new Vector3(IOcontrol.IO.wx, 0, IOcontrol.IO.wz);
         myP_data.myPosition = IOcontrol.IO.GetIniPos();
         Debug.Log("SavemyPosition.x= SavemyPosition.z=" + myP_data.myPosition[0].x.ToString() + "," + myP_data.myPosition[0].z.ToString());

@@ -26,7 +26,9 @@ public class MiniMapUI_Controller : MonoBehaviour
 
     /// <summary>
     /// The plots grow from the start in the quadrant's direction: 0 +x +z, 1 -x +z, 2 -x -z,
-    /// 3 +x -z. The texture shows x to the right and z upwards.
+    /// 3 +x -z. The square's items are asked of DataBaseManager.getMinimap and replace
+    /// UI_Controller's minimap data (a failed request leaves it empty); then the texture is drawn,
+    /// x to the right and z upwards.
     /// </summary>
     public void MinimapSetting(int map_pos, int start_x, int start_z, MapStatus status, int record_x, int record_z)
     {
@@ -43,6 +45,31 @@ public class MiniMapUI_Controller : MonoBehaviour
         int min_x = Math.Min(start_x, end_x);
         int min_z = Math.Min(start_z, end_z);
 
+        detail_txt.text = string.Format("({0}, {1}) ~ ({2}, {3})", start_x, start_z, end_x, end_z);
+
+        StartCoroutine(DataBaseManager.instance.getMinimap(min_x, min_z, request =>
+        {
+            UI_Controller.instance.ClearMiniMap();
+            if (request.error == null)
+            {
+                // 한 줄에 아이템 하나: x;z;item_name;item_owner;item_url
+                foreach (string line in request.downloadHandler.text.Split('\n'))
+                {
+                    string[] values = line.Split(';');
+                    if (values.Length < 5) continue;
+                    MapData data = new MapData(int.Parse(values[0]), int.Parse(values[1]));
+                    data.item_name = values[2];
+                    data.item_owner = values[3];
+                    data.item_url = values[4];
+                    UI_Controller.instance.AddMinimapData(data);
+                }
+            }
+            Draw(size, min_x, min_z);
+        }));
+    }
+
+    void Draw(int size, int min_x, int min_z)
+    {
         List<MapData> data_list = UI_Controller.instance.GetMinimapData();
 
         _texture = new Texture2D(size, size);
@@ -66,8 +93,6 @@ public class MiniMapUI_Controller : MonoBehaviour
         _texture.SetPixels(pixels);
         _texture.Apply();
         miniMap.texture = _texture;
-
-        detail_txt.text = string.Format("({0}, {1}) ~ ({2}, {3})", start_x, start_z, end_x, end_z);
     }
 
     public void ResetDetail()

@@ -27,11 +27,11 @@ public class MinimapManager : MonoBehaviour
 
     /// <summary>
     /// A hidden map opens on the total map at UI_Controller's world item; an open one is reset and
-    /// hidden.
+    /// hidden. UI_Controller sits on the canvas above MapUI, which stays active.
     /// </summary>
     public void ControlMap()
     {
-        UI_Controller ui = MapUI.GetComponent<UI_Controller>();
+        UI_Controller ui = MapUI.GetComponentInParent<UI_Controller>(true);
         if (!MapUI.activeSelf)
         {
             MapUI.SetActive(true);

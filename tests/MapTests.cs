@@ -9,7 +9,7 @@ public class MapTests : SceneTest
 
     public MapTests() { WorldTests.Settle(); }
 
-    static UI_Controller Ui { get { return MinimapManager.instance.MapUI.GetComponent<UI_Controller>(); } }
+    static UI_Controller Ui { get { return UI_Controller.instance; } }
 
     static string Text(string name) { return Find(name).GetComponent<Text>().text; }
 
@@ -18,8 +18,14 @@ public class MapTests : SceneTest
     [Fact]
     public void Job25_Maps()
     {
+        WorldTests.Post(WorldTests.Item(65, 200, "mill", "ann@example.com"));
+        WorldTests.Post(WorldTests.Item(70, 210, "barn", "ann@example.com"));
+        WorldTests.Post(WorldTests.Item(80, 200, "shed", "ann@example.com"));
         WorldTests.GoTo(45, 67);
-        Ui.AddMinimapData(new MapData("mill", "1", "save", 65, 0, 200));
+        Run("key LeftControl N");
+        Assert.NotNull(Find("TotalMap"));
+        Run("key LeftControl N");
+        Assert.Null(Find("MapUI"));
         Run("click MapAct");
         Assert.NotNull(Find("TotalMap"));
         Assert.Null(Find("MiniMap"));
@@ -34,9 +40,9 @@ public class MapTests : SceneTest
         Run("click EnterMinimap");
         Assert.Null(Find("TotalMap"));
         Assert.Equal("(60, 199) ~ (79, 218)", Text("MiniMapDetail"));
-        Color[] pixels = ((Texture2D)Find("MiniMapImage").GetComponent<RawImage>().texture).GetPixels();
-        Assert.Equal(Color.black, pixels[1 * 20 + 5]);
-        Assert.Single(pixels, c => c == Color.black);
+        Color[] pixels = null;
+        Assert.True(WaitFor(() => (pixels = ((Texture2D)Find("MiniMapImage").GetComponent<RawImage>().texture)?.GetPixels()) != null));
+        Assert.Equal(new[] { 1 * 20 + 5, 11 * 20 + 10 }, Enumerable.Range(0, pixels.Length).Where(i => pixels[i] == Color.black));
 
         Run("click OffMap");
         MiniMapUI_Controller mini = Ui.MiniMap.GetComponent<MiniMapUI_Controller>();

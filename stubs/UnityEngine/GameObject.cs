@@ -129,6 +129,8 @@ namespace UnityEngine
             }
         }
 
+        public T GetComponentInParent<T>(bool includeInactive) { return GetComponentInParent<T>(); }
+
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parent)
