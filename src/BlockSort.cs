@@ -26,7 +26,7 @@ public class BlockSort : MonoBehaviour
         List<GameObject> list = new List<GameObject>();
 
         // Columns are matched by x and z truncated to int. The first block met in each column is
-        // the one kept in the list.
+        // the one kept in the list, or the block that survives it when it is destroyed.
         foreach (Transform tran in go.transform)
         {
             GameObject find = list.Find(
@@ -45,6 +45,7 @@ public class BlockSort : MonoBehaviour
                     if (Math.Floor(tran.position.y) == tran.position.y)
                     {
                         UnityEngine.MonoBehaviour.Destroy(find);
+                        list[list.IndexOf(find)] = tran.gameObject;
                     }
                     // 블럭이 놓인 경우 밑에 있는 가장 가까운 블럭 파괴
                     else
@@ -64,8 +65,8 @@ public class BlockSort : MonoBehaviour
             }
             else
             {
-                // Only blocks whose column had not been seen yet are returned; later blocks in an
-                // occupied column are never added.
+                // Only blocks whose column had not been seen yet are added here; a later block in
+                // an occupied column only takes the place of a destroyed one above.
                 list.Add(tran.gameObject);
             }
         }

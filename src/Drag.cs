@@ -95,6 +95,7 @@ public class Drag : MonoBehaviour
 
         cloneName = cloneName + "F";
 
+        Destroy(focusMat);
         focusMat = Instantiate(Resources.Load("Materials/" + cloneName)) as Material;
 
         if (GameObject.FindWithTag("FocusBlock"))

@@ -136,7 +136,7 @@ public class Grid : MonoBehaviour
         if (!isDetailOn)
         {
             GridPanel.gameObject.SetActive(true);
-            if (isGridOn) { GridOnOff(); }
+            if (isGridOn) { GridOnOff(); xyz.SetActive(false); xy.SetActive(false); xz.SetActive(false); yz.SetActive(false); }
 
 
             myClickScreenShot();
@@ -211,7 +211,7 @@ public class Grid : MonoBehaviour
         string filePath = path + fileName;
 
         RenderTexture rt = new RenderTexture(resWidth, resHeight, 24);
-        // The camera stays pointed at this texture after the method ends.
+        // The camera is pointed at this texture only for this one render.
         _camera.targetTexture = rt; // 메인카메라가 바라보고 있는 시점에서 출력
 
         Texture2D screenShot = new Texture2D(resWidth, resHeight, TextureFormat.RGB24, false); // 파일 픽셀 생성
@@ -228,6 +228,10 @@ public class Grid : MonoBehaviour
 
         byte[] bytes = screenShot.EncodeToPNG();
         File.WriteAllBytes(filePath, bytes);
+        _camera.targetTexture = null;
+        RenderTexture.active = null;
+        Destroy(rt);
+        Destroy(screenShot);
     }
 
     public void GridOnOff()

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Xml;
+using System.Globalization;
 using TMPro;
 
 //Firebase
@@ -330,12 +331,12 @@ public class Load : MonoBehaviour
                 // Saved positions are relative to one plot, so adding index * 200 places them in
                 // the plot's cell. Example: a saved x of 5 on plot wx = 3 becomes 605. y gets no
                 // offset.
-                float posx = float.Parse(node.SelectSingleNode("Position_X").InnerText) + wx * 200;
-                float posy = float.Parse(node.SelectSingleNode("Position_Y").InnerText);
-                float posz = float.Parse(node.SelectSingleNode("Position_Z").InnerText) + wz * 200;
-                float rotx = float.Parse(node.SelectSingleNode("Rotation_X").InnerText);
-                float roty = float.Parse(node.SelectSingleNode("Rotation_Y").InnerText);
-                float rotz = float.Parse(node.SelectSingleNode("Rotation_Z").InnerText);
+                float posx = float.Parse(node.SelectSingleNode("Position_X").InnerText, CultureInfo.InvariantCulture) + wx * 200;
+                float posy = float.Parse(node.SelectSingleNode("Position_Y").InnerText, CultureInfo.InvariantCulture);
+                float posz = float.Parse(node.SelectSingleNode("Position_Z").InnerText, CultureInfo.InvariantCulture) + wz * 200;
+                float rotx = float.Parse(node.SelectSingleNode("Rotation_X").InnerText, CultureInfo.InvariantCulture);
+                float roty = float.Parse(node.SelectSingleNode("Rotation_Y").InnerText, CultureInfo.InvariantCulture);
+                float rotz = float.Parse(node.SelectSingleNode("Rotation_Z").InnerText, CultureInfo.InvariantCulture);
 
                 createObject = Instantiate(Resources.Load("Block/" + nameB), folderObjectWZ.transform) as GameObject;
 
@@ -511,12 +512,12 @@ public class Load : MonoBehaviour
                 color = color.Replace(" ", "");//여백을 제거하기 위해
                 color = color.Replace("(Clone)", "");
 
-                float posx = float.Parse(node.SelectSingleNode("Position_X").InnerText);
-                float posy = float.Parse(node.SelectSingleNode("Position_Y").InnerText);
-                float posz = float.Parse(node.SelectSingleNode("Position_Z").InnerText);
-                float rotx = float.Parse(node.SelectSingleNode("Rotation_X").InnerText);
-                float roty = float.Parse(node.SelectSingleNode("Rotation_Y").InnerText);
-                float rotz = float.Parse(node.SelectSingleNode("Rotation_Z").InnerText);
+                float posx = float.Parse(node.SelectSingleNode("Position_X").InnerText, CultureInfo.InvariantCulture);
+                float posy = float.Parse(node.SelectSingleNode("Position_Y").InnerText, CultureInfo.InvariantCulture);
+                float posz = float.Parse(node.SelectSingleNode("Position_Z").InnerText, CultureInfo.InvariantCulture);
+                float rotx = float.Parse(node.SelectSingleNode("Rotation_X").InnerText, CultureInfo.InvariantCulture);
+                float roty = float.Parse(node.SelectSingleNode("Rotation_Y").InnerText, CultureInfo.InvariantCulture);
+                float rotz = float.Parse(node.SelectSingleNode("Rotation_Z").InnerText, CultureInfo.InvariantCulture);
 
                 createObject = Instantiate(Resources.Load("Block/" + nameB), blocks_parent) as GameObject;
 
@@ -616,12 +617,12 @@ public class Load : MonoBehaviour
                 color = color.Replace(" ", "");//여백을 제거하기 위해
                 color = color.Replace("(Clone)", "");
 
-                float posx = float.Parse(node.SelectSingleNode("Position_X").InnerText);
-                float posy = float.Parse(node.SelectSingleNode("Position_Y").InnerText);
-                float posz = float.Parse(node.SelectSingleNode("Position_Z").InnerText);
-                float rotx = float.Parse(node.SelectSingleNode("Rotation_X").InnerText);
-                float roty = float.Parse(node.SelectSingleNode("Rotation_Y").InnerText);
-                float rotz = float.Parse(node.SelectSingleNode("Rotation_Z").InnerText);
+                float posx = float.Parse(node.SelectSingleNode("Position_X").InnerText, CultureInfo.InvariantCulture);
+                float posy = float.Parse(node.SelectSingleNode("Position_Y").InnerText, CultureInfo.InvariantCulture);
+                float posz = float.Parse(node.SelectSingleNode("Position_Z").InnerText, CultureInfo.InvariantCulture);
+                float rotx = float.Parse(node.SelectSingleNode("Rotation_X").InnerText, CultureInfo.InvariantCulture);
+                float roty = float.Parse(node.SelectSingleNode("Rotation_Y").InnerText, CultureInfo.InvariantCulture);
+                float rotz = float.Parse(node.SelectSingleNode("Rotation_Z").InnerText, CultureInfo.InvariantCulture);
 
                 createObject = Instantiate(Resources.Load("Block/" + nameB), blocks_parent) as GameObject;
 
@@ -851,10 +852,10 @@ public class Load : MonoBehaviour
 
     /// <summary>
     /// The number of remaining blocks is fixed when the coroutine starts. Example: with 10 children
-    /// and step 3, it runs 7 times, placing Block4 through Block10, with 0.1 s between each.
+    /// and step 3, it runs 6 times, placing Block4 through Block9, with 0.1 s between each.
     /// </summary>
     public IEnumerator NextAllStepCoroutine() {
-        var leftBlock = nodeParent.ChildNodes.Count - step;
+        var leftBlock = nodeParent.ChildNodes.Count - 1 - step;
         for (int i = 0; i < leftBlock; i++)
         {
             // Pause is checked before each step and cleared when it is used, so one PauseStep call
@@ -914,8 +915,8 @@ public class Load : MonoBehaviour
         coordWX.text = centerTransform.transform.position.x.ToString();
         coordWZ.text = centerTransform.transform.position.z.ToString();
         detail2.instance.floorInput.text = (centerTransform.transform.position.y).ToString();
-        // The step number shown is the value before the decrement.
-        stepNO.text = step.ToString();
+        // The step number shown is that of the block before the removed one.
+        stepNO.text = (step - 1).ToString();
         stepColor.text = "";
 
         var tempTransform = blocks_parent.GetChild(blocks_parent.transform.childCount - 1);
@@ -980,12 +981,12 @@ public class Load : MonoBehaviour
             color = color.Replace(" ", "");//여백을 제거하기 위해
             color = color.Replace("(Clone)", "");
 
-            float posx = float.Parse(node.SelectSingleNode("Position_X").InnerText);
-            float posy = float.Parse(node.SelectSingleNode("Position_Y").InnerText);
-            float posz = float.Parse(node.SelectSingleNode("Position_Z").InnerText);
-            float rotx = float.Parse(node.SelectSingleNode("Rotation_X").InnerText);
-            float roty = float.Parse(node.SelectSingleNode("Rotation_Y").InnerText);
-            float rotz = float.Parse(node.SelectSingleNode("Rotation_Z").InnerText);
+            float posx = float.Parse(node.SelectSingleNode("Position_X").InnerText, CultureInfo.InvariantCulture);
+            float posy = float.Parse(node.SelectSingleNode("Position_Y").InnerText, CultureInfo.InvariantCulture);
+            float posz = float.Parse(node.SelectSingleNode("Position_Z").InnerText, CultureInfo.InvariantCulture);
+            float rotx = float.Parse(node.SelectSingleNode("Rotation_X").InnerText, CultureInfo.InvariantCulture);
+            float roty = float.Parse(node.SelectSingleNode("Rotation_Y").InnerText, CultureInfo.InvariantCulture);
+            float rotz = float.Parse(node.SelectSingleNode("Rotation_Z").InnerText, CultureInfo.InvariantCulture);
 
             createObject = Instantiate(Resources.Load("Block/" + nameB), blocks_parent) as GameObject;
             createObject.transform.localPosition = new Vector3(posx, posy, posz);

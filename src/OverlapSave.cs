@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Xml;
 using UnityEngine;
@@ -35,13 +36,13 @@ public class OverlapSave : MonoBehaviour
             // is written as 2, 0, 1.
             Vector3 position = overlapBlocks[i].transform.localPosition - Vector3.one;
             XmlElement position_x = xmlDoc.CreateElement("Position_X");
-            position_x.InnerText = Mathf.Round(position.x).ToString();
+            position_x.InnerText = Mathf.Round(position.x).ToString(CultureInfo.InvariantCulture);
             ModelNode.AppendChild(position_x);
             XmlElement position_y = xmlDoc.CreateElement("Position_Y");
-            position_y.InnerText = Mathf.Round(position.y).ToString();
+            position_y.InnerText = Mathf.Round(position.y).ToString(CultureInfo.InvariantCulture);
             ModelNode.AppendChild(position_y);
             XmlElement position_z = xmlDoc.CreateElement("Position_Z");
-            position_z.InnerText = Mathf.Round(position.z).ToString();
+            position_z.InnerText = Mathf.Round(position.z).ToString(CultureInfo.InvariantCulture);
             ModelNode.AppendChild(position_z);
 
             // Rotation is always written as zero.

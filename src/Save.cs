@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Xml;
 using System.IO;          
+using System.Globalization;
 using UnityEngine.UI;
 using TMPro;
 
@@ -209,33 +210,36 @@ public class Save : MonoBehaviour
 
             XmlElement Position_X = xmlDoc.CreateElement("Position_X");
             // Rounded to whole numbers, e.g. 2.6 is written as 3.
-            Position_X.InnerText = Mathf.Round(blocks_parent.GetChild(i).position.x).ToString();
+            Position_X.InnerText = Mathf.Round(blocks_parent.GetChild(i).position.x).ToString(CultureInfo.InvariantCulture);
             childNode.AppendChild(Position_X);
 
             XmlElement Position_Y = xmlDoc.CreateElement("Position_Y");
-            Position_Y.InnerText = Mathf.Round(blocks_parent.GetChild(i).position.y).ToString();
+            Position_Y.InnerText = Mathf.Round(blocks_parent.GetChild(i).position.y).ToString(CultureInfo.InvariantCulture);
             childNode.AppendChild(Position_Y);
 
             XmlElement Position_Z = xmlDoc.CreateElement("Position_Z");
-            Position_Z.InnerText = Mathf.Round(blocks_parent.GetChild(i).position.z).ToString();
+            Position_Z.InnerText = Mathf.Round(blocks_parent.GetChild(i).position.z).ToString(CultureInfo.InvariantCulture);
             childNode.AppendChild(Position_Z);
 
             XmlElement Rotation_X = xmlDoc.CreateElement("Rotation_X");
             // Rotation is read from the Drag child's local angles, not from the block root.
-            Rotation_X.InnerText = Mathf.Round(blocks_parent.GetChild(i).GetComponentInChildren<Drag>().transform.localEulerAngles.x).ToString();
+            Rotation_X.InnerText = Mathf.Round(blocks_parent.GetChild(i).GetComponentInChildren<Drag>().transform.localEulerAngles.x).ToString(CultureInfo.InvariantCulture);
             childNode.AppendChild(Rotation_X);
 
             XmlElement Rotation_Y = xmlDoc.CreateElement("Rotation_Y");
-            Rotation_Y.InnerText = Mathf.Round(blocks_parent.GetChild(i).GetComponentInChildren<Drag>().transform.localEulerAngles.y).ToString();
+            Rotation_Y.InnerText = Mathf.Round(blocks_parent.GetChild(i).GetComponentInChildren<Drag>().transform.localEulerAngles.y).ToString(CultureInfo.InvariantCulture);
             childNode.AppendChild(Rotation_Y);
 
             XmlElement Rotation_Z = xmlDoc.CreateElement("Rotation_Z");
-            Rotation_Z.InnerText = Mathf.Round(blocks_parent.GetChild(i).GetComponentInChildren<Drag>().transform.localEulerAngles.z).ToString();
+            Rotation_Z.InnerText = Mathf.Round(blocks_parent.GetChild(i).GetComponentInChildren<Drag>().transform.localEulerAngles.z).ToString(CultureInfo.InvariantCulture);
             childNode.AppendChild(Rotation_Z);
         }
 
-        // Every call adds one list entry per existing xml file, so repeated calls add duplicates
-        // unless the list is cleared.
+        // The list is emptied first, then gets one entry per existing xml file.
+        for (int i = 0; i < saveListPopup.GetChild(0).GetChild(0).childCount; i++)
+        {
+            Destroy(saveListPopup.GetChild(0).GetChild(0).GetChild(i).gameObject);
+        }
         string[] files = Directory.GetFiles(Application.streamingAssetsPath + "/myblocks", "*.xml");
         for (int i = 0; i < files.Length; i++)
         {
@@ -249,8 +253,7 @@ public class Save : MonoBehaviour
 
     public void NameSaveClick()
     {
-        // An empty name skips the write and the UI reset, but the user data panels below still
-        // open.
+        // An empty name skips the write, the UI reset and the user data panels.
         if (inputNameTxt.text != "")
         {
             string filePath = inputNameTxt.text;
@@ -273,12 +276,12 @@ public class Save : MonoBehaviour
             // 2.bottomSmall 위치 원래자리로 replace
             bottomSmall.transform.localPosition = new Vector3(0, -299, 0);
             bottomVerySmall.transform.localPosition = new Vector3(0, -299, 0);
-        }
         
-        itemnameTXT.text = inputNameTxt.text;
-        userDataUI.SetActive(true);
+            itemnameTXT.text = inputNameTxt.text;
+            userDataUI.SetActive(true);
 
-        findUI.SetActive(true);
+            findUI.SetActive(true);
+        }
    }
 
     public void XClick()            // save

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Xml;
 using UnityEngine.UI;
 using System.IO;
+using System.Globalization;
 
 /// <summary>
 /// Loads a saved build and places guide blocks one step at a time.
@@ -160,13 +161,13 @@ public class StepMadeGuide : MonoBehaviour
             // The clone suffix added by Instantiate is removed, so the name matches the guide
             // prefab.
             string block_name = temp.SelectSingleNode("Name").InnerText.Replace("(Clone)", "");
-            // float.Parse uses the current culture, the same culture ToString used when saving.
-            float Position_X = float.Parse(temp.SelectSingleNode("Position_X").InnerText);
-            float Position_Y = float.Parse(temp.SelectSingleNode("Position_Y").InnerText);
-            float Position_Z = float.Parse(temp.SelectSingleNode("Position_Z").InnerText);
-            float Rotation_X = float.Parse(temp.SelectSingleNode("Rotation_X").InnerText);
-            float Rotation_Y = float.Parse(temp.SelectSingleNode("Rotation_Y").InnerText);
-            float Rotation_Z = float.Parse(temp.SelectSingleNode("Rotation_Z").InnerText);
+            // Read in the invariant culture, the one Save writes in, whatever the device's culture.
+            float Position_X = float.Parse(temp.SelectSingleNode("Position_X").InnerText, CultureInfo.InvariantCulture);
+            float Position_Y = float.Parse(temp.SelectSingleNode("Position_Y").InnerText, CultureInfo.InvariantCulture);
+            float Position_Z = float.Parse(temp.SelectSingleNode("Position_Z").InnerText, CultureInfo.InvariantCulture);
+            float Rotation_X = float.Parse(temp.SelectSingleNode("Rotation_X").InnerText, CultureInfo.InvariantCulture);
+            float Rotation_Y = float.Parse(temp.SelectSingleNode("Rotation_Y").InnerText, CultureInfo.InvariantCulture);
+            float Rotation_Z = float.Parse(temp.SelectSingleNode("Rotation_Z").InnerText, CultureInfo.InvariantCulture);
 
             createObject = Instantiate(Resources.Load("MadeGuideBlock/" + block_name)) as GameObject;
             createObject.transform.localPosition = new Vector3(Position_X, Position_Y, Position_Z);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -60,12 +61,33 @@ public class SaveLoadTests : SceneTest
 
         Run("click NameSaveClick");
         Assert.NotNull(Find("SaveNamePanel"));
-        Assert.NotNull(Find("UserDataUI"));
+        Assert.Null(Find("UserDataUI"));
         Run("type NameInput barn");
         Run("click NameSaveClick");
         Assert.True(File.Exists(Path.Combine(Streaming, "myblocks", "barn.xml")));
         Assert.Null(Find("SaveNamePanel"));
         Assert.Equal("barn", Text("SavedNameText"));
+        Assert.Empty(Errors);
+    }
+
+    // A design saved where the culture writes another minus sign is read the same elsewhere.
+    [Fact]
+    public void Save_UnderAnotherCultureLoadsElsewhere()
+    {
+        CultureInfo own = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("sv-SE");
+        Run("click Cuboid_222");
+        Blocks.GetChild(0).position = new Vector3(-2, 0, 4);
+        Run("click SaveClick");
+        Run("click MovePosion");
+        Run("click InputFilename");
+        Run("pick tower");
+        CultureInfo.CurrentCulture = own;
+
+        Run("frames 130");
+        Run("click LoadClick");
+        Run("pick tower.xml");
+        Assert.Equal(new Vector3(-2, 0, 4), Blocks.GetChild(1).position);
         Assert.Empty(Errors);
     }
 

@@ -107,6 +107,7 @@ public class ViewTests : SceneTest
         Run("key LeftControl P");
         Assert.False(Grid.isGridOn);
         Assert.False(Grid.xyz.activeSelf);
+        Assert.Null(Camera.main.targetTexture);
         Assert.NotNull(Find("DetailCounter"));
         Assert.Equal("complete", Grid.DetailText.text);
         Assert.Equal(amber, Find("GridUp").GetComponent<Image>().color);
