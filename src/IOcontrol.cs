@@ -149,16 +149,23 @@ public class IOcontrol : MonoBehaviour
 
     public void GomyPositions1()
     {
-        // Favourites are stored as floats and truncated to int when used.
-        GoAnyPosition((int)myPositions[0].x, (int)myPositions[0].z);
+        // Favourites are stored as floats and truncated to int when used. The jump goes through
+        // InputStr as if the values had been typed, so Last returns to the spot left.
+        inputNumber.text = ((int)myPositions[0].x).ToString();
+        inputNumber2.text = ((int)myPositions[0].z).ToString();
+        InputStr();
     }
     public void GomyPositions2()
     {
-        GoAnyPosition((int)myPositions[1].x, (int)myPositions[1].z);
+        inputNumber.text = ((int)myPositions[1].x).ToString();
+        inputNumber2.text = ((int)myPositions[1].z).ToString();
+        InputStr();
     }
     public void GomyPositions3()
     {
-        GoAnyPosition((int)myPositions[2].x, (int)myPositions[2].z);
+        inputNumber.text = ((int)myPositions[2].x).ToString();
+        inputNumber2.text = ((int)myPositions[2].z).ToString();
+        InputStr();
     }
 
     public void Gopre()

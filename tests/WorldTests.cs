@@ -106,6 +106,21 @@ public class WorldTests : SceneTest
         Assert.Empty(Errors);
     }
 
+    // A jump to a favourite remembers the spot left, so Last goes back there.
+    [Fact]
+    public void Navigation_LastAfterAFavourite()
+    {
+        Run("frames 300");
+        GoTo(7, 7);
+        Run("click SetmyPositions1");
+        GoTo(4, 4);
+        Run("click GomyPositions1");
+        Settle();
+        Run("click Last");
+        Assert.Equal((4, 4), (IO.wx, IO.wz));
+        Assert.Empty(Errors);
+    }
+
     [Theory]
     [InlineData(10000, 0, 9999, 0)]
     [InlineData(-25000, 10000, -9999, 9999)]
