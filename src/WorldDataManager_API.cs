@@ -143,11 +143,15 @@ public class WorldDataManager_API : MonoBehaviour
     }
 
     /// <summary>
-    /// Replaces BlockList with the latest response and shows the links for the cell at Wx/Wz. It
-    /// then adds markers for every cell whose secret is 1.
+    /// Replaces BlockList with a response for the position at Wx/Wz and shows the links for its
+    /// cell. It then adds markers for every cell whose secret is 1.
     /// </summary>
     private void BlockHandler(List<Items> itemList)
     {
+        // The middle of the 3x3 answer is the position it was asked for; an answer for a position
+        // already left is dropped.
+        if (itemList[4].X != int.Parse(Wx) || itemList[4].Z != int.Parse(Wz))
+            return;
         BlockList = itemList;
         // Wx/Wz are read now, not at request time, so the selection follows the latest text.
         selBlock = BlockList.Find(block => block.X == int.Parse(Wx) && block.Z == int.Parse(Wz));

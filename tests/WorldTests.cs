@@ -24,7 +24,7 @@ public class WorldTests : SceneTest
         Settle();
     }
 
-    // An answer that comes after the next jump fails in BlockHandler (see the report), so each jump waits for its own (two: x and z).
+    // An answer that comes after the next jump is dropped in BlockHandler, so each jump waits for its own (two: x and z).
     internal static void Settle()
     {
         Run("frames 61");
@@ -220,6 +220,24 @@ public class WorldTests : SceneTest
         Assert.Equal(0, GameObject.Find("Blocks").transform.childCount);
         Assert.Null(Find("BuyBTN"));
         Assert.Null(Find("Gopre"));
+        Assert.Empty(Errors);
+    }
+
+    // An answer for a plot already left changes nothing: the plot's links stay.
+    [Fact]
+    public void WorldPlots_LateAnswerForAPlotLeft()
+    {
+        Post(Item(20, 20, "mill", "ann@example.com", 0, "", 0, 0, "https://shop.example/mill"));
+        GoTo(20, 20);
+        Run("type InputNumber 5");
+        Run("type InputNumber2 5");
+        Run("click InputStr");
+        Run("frames 50");
+        Run("type InputNumber 20");
+        Run("type InputNumber2 20");
+        Run("click InputStr");
+        Run("wait 0.5");
+        Assert.NotNull(Find("BuyBTN"));
         Assert.Empty(Errors);
     }
 
