@@ -213,7 +213,8 @@ public class WorldDataManager_API : MonoBehaviour
                 // A missing item_secret counts as secret 0.
                 int secret = map.item_secret?.secret ?? 0;
                 Debug.Log($"[WorldDataManagerDev] WX: {item.X} : WZ: {item.Z} : Secret: {secret}");
-                if (secret == 1)
+                // A cell that already has its marker gets no second one.
+                if (secret == 1 && !otherBlocks.Cast<Transform>().Any(t => t.localPosition == new Vector3(item.X * 200, 0.5f, item.Z * 200)))
                 {
                     var game = Instantiate(secretObject, otherBlocks);
                     // Cells are 200 units apart: cell (2, -1) gets a marker at local (400, 0.5,

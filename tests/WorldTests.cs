@@ -241,6 +241,17 @@ public class WorldTests : SceneTest
         Assert.Empty(Errors);
     }
 
+    // A secret plot keeps one marker, however many answers name it.
+    [Fact]
+    public void WorldPlots_OneMarkerForASecretPlot()
+    {
+        Post(Item(61, 70, "vault3", "bob@example.com", 1));
+        GoTo(60, 70);
+        GoTo(61, 70);
+        Assert.Single(GameObject.Find("otherBlocks").transform.Cast<Transform>());
+        Assert.Empty(Errors);
+    }
+
     // Back from home to the plot the design was taken from, once it stands there again.
     static void BackTo(int x, int z)
     {
