@@ -215,6 +215,8 @@ public class TotalMapUI_Controller_ex : MonoBehaviour
     // 800*800에서 클릭했을 때 contract
     public void EnterMinimap()
     {
+        // After a pan no cell is chosen until one is clicked.
+        if (current_quadrant == -1) return;
         int index_x = current_index % 5;
         int index_z = current_index / 5;
         int map_pos = 0;

@@ -67,6 +67,17 @@ public class MapTests : SceneTest
         Assert.Empty(Errors);
     }
 
+    // After a pan the minimap waits for a cell to be clicked.
+    [Fact]
+    public void TotalMap_EnterMinimapAfterAPanWaitsForACell()
+    {
+        Run("click MapAct");
+        Run("click OnUp");
+        Run("click EnterMinimap");
+        Assert.NotNull(Find("TotalMap"));
+        Assert.Empty(Errors);
+    }
+
     static int Black() { return ((Texture2D)Find("WholeMap").GetComponent<RawImage>().texture).GetPixels().Count(c => c == Color.black); }
 
     // The centre rounds to a multiple of 199, the quadrant is taken from it (on an axis: the first), the cell index
