@@ -263,6 +263,7 @@ public class DataBaseManager : MonoBehaviour
         {
             print("error");
         }
+        itemsData.Dispose();
 
 
     }

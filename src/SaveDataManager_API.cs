@@ -84,5 +84,6 @@ public class SaveDataManager_API : MonoBehaviour
         {
             Debug.LogError("전송 실패: " + request.error);
         }
+        request.Dispose();
     }
 }

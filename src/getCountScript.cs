@@ -46,5 +46,6 @@ public class getCountScript : MonoBehaviour
         {
             Debug.Log("Count API ERROR");
         }
+        www.Dispose();
     }
 }
