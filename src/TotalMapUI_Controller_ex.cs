@@ -456,6 +456,7 @@ public class TotalMapUI_Controller_ex : MonoBehaviour
     // 픽셀 세팅
     void PixelSetting()
     {
+        if (_texture != null) Destroy(_texture);
         _texture = new Texture2D(399, 399);  // 8칸(399*399 픽셀)
         Color[] pixels = _texture.GetPixels();
         int pixelNumberPerBlock = 0;
