@@ -44,15 +44,15 @@ public class WorldDataManager_API : MonoBehaviour
     public string wz = "0";
 
     /// <summary>
-    /// Raises PositionChange only when the text differs and is not empty. An emptied field keeps
-    /// the last coordinate and sends no request.
+    /// Raises PositionChange only when the text differs and is not empty or a lone minus sign. Such
+    /// a field keeps the last coordinate and sends no request.
     /// </summary>
     private String Wx
     {
         get => wx;
         set
         {
-            if (wx == value || value == "")
+            if (wx == value || value == "" || value == "-")
                 return;
             wx = value;
             PositionChange?.Invoke(this, EventArgs.Empty);
@@ -63,7 +63,7 @@ public class WorldDataManager_API : MonoBehaviour
         get => wz;
         set
         {
-            if (wz == value || value == "")
+            if (wz == value || value == "" || value == "-")
                 return;
             wz = value;
             PositionChange?.Invoke(this, EventArgs.Empty);
