@@ -18,8 +18,8 @@ public class IOcontrol : MonoBehaviour
     [SerializeField]
     GameObject plane;
     public GameObject world;
-    GameObject pl;
-    GameObject pl2;
+    GameObject shapePanel;
+    GameObject wholeLeftPanel;
     public Transform target;
 
     public Transform cameraObj;
@@ -62,10 +62,10 @@ public class IOcontrol : MonoBehaviour
         myPositions = new Vector3[3];
 
         presentPay = 0;
-        pl = GameObject.Find("Panel (도형)");
-        pl2 = GameObject.Find("wholeLeftPanel");
-        pl.SetActive(true);
-        pl2.SetActive(false);
+        shapePanel = GameObject.Find("Panel (도형)");
+        wholeLeftPanel = GameObject.Find("wholeLeftPanel");
+        shapePanel.SetActive(true);
+        wholeLeftPanel.SetActive(false);
         checkLeft();
 
         // The five-second delay leaves time for the favourite slots to be filled before their
@@ -455,13 +455,13 @@ public class IOcontrol : MonoBehaviour
         // The left panel is swapped only at home (0, 0); every other block shows wholeLeftPanel.
         if (wx == 0 && wz == 0)
         {
-            pl.SetActive(true);
-            pl2.SetActive(false);
+            shapePanel.SetActive(true);
+            wholeLeftPanel.SetActive(false);
         }
         else
         {
-            pl.SetActive(false);
-            pl2.SetActive(true);
+            shapePanel.SetActive(false);
+            wholeLeftPanel.SetActive(true);
         }
     }
 
