@@ -81,17 +81,17 @@ public class IOcontrol : MonoBehaviour
     /// </summary>
     public Vector3[] GetIniPos()
     {
-        Vector3[] temp = new Vector3[3];
-        temp[0].x = myPositions[0].x;
-        temp[0].z = myPositions[0].z;
+        Vector3[] positions = new Vector3[3];
+        positions[0].x = myPositions[0].x;
+        positions[0].z = myPositions[0].z;
 
-        temp[1].x = myPositions[1].x;
-        temp[1].z = myPositions[1].z;
+        positions[1].x = myPositions[1].x;
+        positions[1].z = myPositions[1].z;
 
-        temp[2].x = myPositions[2].x;
-        temp[2].z = myPositions[2].z;
+        positions[2].x = myPositions[2].x;
+        positions[2].z = myPositions[2].z;
 
-        return temp;
+        return positions;
     }
 
     public void SetAllTest()
@@ -397,8 +397,8 @@ public class IOcontrol : MonoBehaviour
     void DeActiveBlock(int wx, int wz)
     {
         // Blocks are looked up by name in the form "WX<x>WZ<z>", for example "WX-3WZ12".
-        var obj = GameObject.Find("WX" + wx.ToString() + "WZ" + wz.ToString());
-        if (obj != null)
+        var block = GameObject.Find("WX" + wx.ToString() + "WZ" + wz.ToString());
+        if (block != null)
         {
             print(string.Format("DeActiveBlock {0} {1}", wx, wz));
         }
@@ -483,8 +483,8 @@ public class IOcontrol : MonoBehaviour
 
     public void InputStr()
     {
-        int temp = 0;
-        int temp2 = 0;
+        int inputX = 0;
+        int inputZ = 0;
         // The eight neighbours and the current block are passed to DeActiveBlock using the
         // position before the jump. (wx - 1, wz - 1) and (wx + 1, wz - 1) appear twice.
         DeActiveBlock(wx - 1, wz + 1);
@@ -501,13 +501,13 @@ public class IOcontrol : MonoBehaviour
 
         // If either field fails to parse, the position stays the same, but MoveNewCoor below still
         // runs.
-        if (int.TryParse(inputNumber.text, out temp))
+        if (int.TryParse(inputNumber.text, out inputX))
         {
-            if (int.TryParse(inputNumber2.text, out temp2))
+            if (int.TryParse(inputNumber2.text, out inputZ))
             {
                 // Only the upper bound is checked here. Negative or too-large values are corrected
                 // by the clamp in Update on the next frame.
-                if (temp <= 10000 && temp2 <= 10000)
+                if (inputX <= 10000 && inputZ <= 10000)
                 {
                     // myVisit is one shared object, so every entry added to visit is the same
                     // instance and holds only the most recent position.
