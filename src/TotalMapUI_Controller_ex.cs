@@ -150,13 +150,13 @@ public class TotalMapUI_Controller_ex : MonoBehaviour
         current_coordinate_txt.text = string.Format("({0}, {1})", (int)Camera.main.transform.position.x/200, (int)Camera.main.transform.position.z/200);
 
         // 중앙 격자 좌표
-        int _x = Math.Abs(position_x);
-        int _z = Math.Abs(position_z);
+        int abs_x = Math.Abs(position_x);
+        int abs_z = Math.Abs(position_z);
         // Rounds the focus to the nearest multiple of 199 along each axis, with ties and larger
         // remainders going away from zero. Example: 150 rounds to 199 (remainder 150 is not less
         // than 48), and -50 rounds to 0.
-        center_x = _x - _x / 199 * 199 < (_x / 199 + 1) * 199 - _x ? position_x / 199 : position_x > 0 ? position_x / 199 + 1 : position_x / 199 - 1;
-        center_z = _z - _z / 199 * 199 < (_z / 199 + 1) * 199 - _z ? position_z / 199 : position_z > 0 ? position_z / 199 + 1 : position_z / 199 - 1;
+        center_x = abs_x - abs_x / 199 * 199 < (abs_x / 199 + 1) * 199 - abs_x ? position_x / 199 : position_x > 0 ? position_x / 199 + 1 : position_x / 199 - 1;
+        center_z = abs_z - abs_z / 199 * 199 < (abs_z / 199 + 1) * 199 - abs_z ? position_z / 199 : position_z > 0 ? position_z / 199 + 1 : position_z / 199 - 1;
         // center_x and center_z are world coordinates from here on. CoordinateSetting,
         // PixelSetting and the quadrant test below all measure from them.
         center_x *= 199;
@@ -274,14 +274,14 @@ public class TotalMapUI_Controller_ex : MonoBehaviour
         }
         // These are sign multipliers that turn the cell offset into world coordinates in the
         // selected panel's direction.
-        int _x = current_quadrant == 0 || current_quadrant == 3 ? 1 : -1;
-        int _z = current_quadrant == 0 || current_quadrant == 1 ? 1 : -1;
+        int sign_x = current_quadrant == 0 || current_quadrant == 3 ? 1 : -1;
+        int sign_z = current_quadrant == 0 || current_quadrant == 1 ? 1 : -1;
 
         canvas.GetComponent<UI_Controller>().MoveMiniMap();
         canvas.GetComponent<UI_Controller>().MiniMap.GetComponent<MiniMapUI_Controller>().MinimapSetting(
             map_pos, 
-            center_x + _x * index_x * 20, 
-            center_z + _z * index_z * 20, 
+            center_x + sign_x * index_x * 20, 
+            center_z + sign_z * index_z * 20, 
             MapStatus.Map_20,
             0,
             0
@@ -477,7 +477,7 @@ public class TotalMapUI_Controller_ex : MonoBehaviour
                     pixelNumberPerBlock++;
                     // This does a linear search over data_list for every plot pixel, about 40,000
                     // times per redraw.
-                    if (data_list.Find(tmp => tmp.coordinate_x == pixel_x && tmp.coordinate_z == pixel_z) != null)    // 점유된 영역 체크
+                    if (data_list.Find(data => data.coordinate_x == pixel_x && data.coordinate_z == pixel_z) != null)    // 점유된 영역 체크
                     {
                         pixels[index] = Color.black;
                         pixelNumberPerBlock++;
@@ -505,12 +505,12 @@ public class TotalMapUI_Controller_ex : MonoBehaviour
             for (int j = 0; j < itemList[i].Length; ++j)
             {
                 // Copies the loop variables so that each listener captures its own indices.
-                int temp1 = i, temp2 = j;
+                int quadrant = i, index = j;
                 itemList[i][j].GetComponent<Image>().color = unselect_color;
                 // Listeners are removed before adding, because this runs on every redraw and would
                 // otherwise stack callbacks.
                 itemList[i][j].GetComponent<Button>().onClick.RemoveAllListeners();
-                itemList[i][j].GetComponent<Button>().onClick.AddListener(() => ButtonCallback(temp1, temp2));
+                itemList[i][j].GetComponent<Button>().onClick.AddListener(() => ButtonCallback(quadrant, index));
             }
         }
     }
