@@ -375,8 +375,8 @@ public class Load : MonoBehaviour
         for (int i = 0; i < save_script.folderNames.Count; i++)
         {
 
-            var folderButton2 = Instantiate(Resources.Load("SaveFolderListButton_Load"), saveListPopup.GetChild(0).GetChild(0)) as GameObject;
-            folderButton2.transform.GetComponentInChildren<Text>().text = save_script.folderNames[i];
+            var savedFolderButton = Instantiate(Resources.Load("SaveFolderListButton_Load"), saveListPopup.GetChild(0).GetChild(0)) as GameObject;
+            savedFolderButton.transform.GetComponentInChildren<Text>().text = save_script.folderNames[i];
 
         }
 
@@ -442,8 +442,8 @@ public class Load : MonoBehaviour
         for (int i = 0; i < save_script.folderNames.Count; i++)
         {
 
-            var folderButton2 = Instantiate(Resources.Load("SaveFolderListButton_Load"), saveListPopup.GetChild(0).GetChild(0)) as GameObject;
-            folderButton2.transform.GetComponentInChildren<Text>().text = save_script.folderNames[i];
+            var savedFolderButton = Instantiate(Resources.Load("SaveFolderListButton_Load"), saveListPopup.GetChild(0).GetChild(0)) as GameObject;
+            savedFolderButton.transform.GetComponentInChildren<Text>().text = save_script.folderNames[i];
 
         }
 
@@ -919,11 +919,11 @@ public class Load : MonoBehaviour
         stepNO.text = (step - 1).ToString();
         stepColor.text = "";
 
-        var tempTransform = blocks_parent.GetChild(blocks_parent.transform.childCount - 1);
-        if (tempTransform != null)
+        var lastBlock = blocks_parent.GetChild(blocks_parent.transform.childCount - 1);
+        if (lastBlock != null)
         {
             step--;
-            Destroy(tempTransform.gameObject);
+            Destroy(lastBlock.gameObject);
             Debug.Log("done.   destroy  ");
         }
         if(detail2Object.activeSelf){
