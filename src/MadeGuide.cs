@@ -5,7 +5,7 @@ public class MadeGuide : MonoBehaviour
 {
     private List<Transform> transforms = new List<Transform>();
 
-    private MadeGuideParent madeGuideParent_scirpt;
+    private MadeGuideParent madeGuideParent_script;
 
     public int chileIndex;
 
@@ -19,7 +19,7 @@ public class MadeGuide : MonoBehaviour
     /// </summary>
     void Start()
     {
-        madeGuideParent_scirpt = GetComponentInParent<MadeGuideParent>();
+        madeGuideParent_script = GetComponentInParent<MadeGuideParent>();
 
         chileIndex = this.transform.GetSiblingIndex();
         blockName = transform.parent.parent.parent.gameObject.name.Replace("(Clone)", "");
@@ -66,10 +66,10 @@ public class MadeGuide : MonoBehaviour
 
         // A part counts only when its axis alignment matches the guide's alignment, its name
         // contains the guide's block name, and it is not already touching this part.
-        if (madeGuideParent_scirpt.isX90 == isX90 && madeGuideParent_scirpt.isY90 == isY90 && madeGuideParent_scirpt.isZ90 == isZ90 && !transforms.Contains(other.transform) && other && other.gameObject.name.Contains(blockName))
+        if (madeGuideParent_script.isX90 == isX90 && madeGuideParent_script.isY90 == isY90 && madeGuideParent_script.isZ90 == isZ90 && !transforms.Contains(other.transform) && other && other.gameObject.name.Contains(blockName))
         {
             transforms.Add(other.transform);
-            madeGuideParent_scirpt.TouchOn(chileIndex, other.gameObject);
+            madeGuideParent_script.TouchOn(chileIndex, other.gameObject);
         }
     }
 
@@ -78,7 +78,7 @@ public class MadeGuide : MonoBehaviour
         if (transforms.Contains(other.transform))
         {
             transforms.Remove(other.transform);
-            madeGuideParent_scirpt.TouchOff(chileIndex);
+            madeGuideParent_script.TouchOff(chileIndex);
         }
     }
 }
