@@ -29,12 +29,12 @@ public class Create : MonoBehaviour
     /// </summary>
     public void Create_NormalBlock()
     {
-        GameObject boSt = Instantiate(Resources.Load("Block/" + EventSystem.current.currentSelectedGameObject.name), blocks_parent) as GameObject;
-        boSt.transform.localPosition = new Vector3(spawnPoint.position.x, spawnPoint.position.y, spawnPoint.position.z);
+        GameObject block = Instantiate(Resources.Load("Block/" + EventSystem.current.currentSelectedGameObject.name), blocks_parent) as GameObject;
+        block.transform.localPosition = new Vector3(spawnPoint.position.x, spawnPoint.position.y, spawnPoint.position.z);
         // Only the mesh three children deep gets the colour; the prefab layout must keep that
         // path.
-        boSt.transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<MeshRenderer>().material = spawnColor;
-        boSt.GetComponentInChildren<Drag>().FocusO();
+        block.transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<MeshRenderer>().material = spawnColor;
+        block.GetComponentInChildren<Drag>().FocusO();
        
     }
 }
