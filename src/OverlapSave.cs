@@ -25,12 +25,12 @@ public class OverlapSave : MonoBehaviour
             root.AppendChild(ModelNode);
 
 
-            XmlElement Name = xmlDoc.CreateElement("Name");
-            Name.InnerText = "Cuboid_222";
-            ModelNode.AppendChild(Name);
-            XmlElement Color = xmlDoc.CreateElement("Color");
-            Color.InnerText = overlapBlocks[i].closestColor.name;
-            ModelNode.AppendChild(Color);
+            XmlElement name = xmlDoc.CreateElement("Name");
+            name.InnerText = "Cuboid_222";
+            ModelNode.AppendChild(name);
+            XmlElement color = xmlDoc.CreateElement("Color");
+            color.InnerText = overlapBlocks[i].closestColor.name;
+            ModelNode.AppendChild(color);
 
             // Shifts localPosition by one on every axis and rounds. For example, (3.02, 1, 2.49)
             // is written as 2, 0, 1.
