@@ -24,7 +24,7 @@ public class SaveDataManager_API : MonoBehaviour
     /// </summary>
     public WorldDataManager_API.MetaBlock TempData()
     {
-        WorldDataManager_API.MetaBlock metaBlock = new WorldDataManager_API.MetaBlock
+        return new WorldDataManager_API.MetaBlock
         {
             data_id = 0, //DB에 있는 데이터 id
             item_category = 0, //블럭으로면 0, 구조물이면 1 입니다
@@ -43,7 +43,6 @@ public class SaveDataManager_API : MonoBehaviour
             item_buy_url = null, //에셋 url            
             item_secret = null //기밀도
         };
-        return metaBlock;
     }
 
     //서버에 데이터 보내기(실제로 쓸 때에는 함수만 호출하시면 됩니다)
