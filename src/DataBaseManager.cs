@@ -236,21 +236,21 @@ public class DataBaseManager : MonoBehaviour
             string data = itemsData.downloadHandler.text;
             // The trailing space is part of the expected reply. The checks use exact matching, so
             // a reply without it goes to the print branch.
-            string d1 = "100 ";     // modify 성공
-            string d2 = "101 ";     // 수정할 대상이 존재하지 않음
-            string d3 = "102 ";     // 본인 소유가 아닌 구매한 item
+            string modifySuccess = "100 ";     // modify 성공
+            string modifyNotFound = "101 ";     // 수정할 대상이 존재하지 않음
+            string modifyNotOwner = "102 ";     // 본인 소유가 아닌 구매한 item
 
-            if (data.Equals(d1))
+            if (data.Equals(modifySuccess))
             {
                 isModify = false;
                 modify_data = null;
                 Debug.Log("수정 성공");
             }
-            else if (data.Equals(d2))
+            else if (data.Equals(modifyNotFound))
             {
                 Debug.Log("아이템이 존재하지 않습니다");
             }
-            else if (data.Equals(d3))
+            else if (data.Equals(modifyNotOwner))
             {
                 Debug.Log("본인 소유의 아이템이 아닙니다");
             }
@@ -305,11 +305,11 @@ public class DataBaseManager : MonoBehaviour
         {
             string data = itemsData.downloadHandler.text;
             // These codes have no trailing space, unlike the ones in modifyItem.
-            string d1 = "100";      // 아이템 자리가 비어있는 경우
-            string d2 = "101";      // 아이템이 이미 존재하는 경우
-            string d3 = "102";      // 본인 소유의 아이템이 아님
+            string plotEmpty = "100";      // 아이템 자리가 비어있는 경우
+            string itemExists = "101";      // 아이템이 이미 존재하는 경우
+            string notOwner = "102";      // 본인 소유의 아이템이 아님
 
-            if (data.Equals(d1))
+            if (data.Equals(plotEmpty))
             {
                 if (isSave)
                 {
@@ -320,7 +320,7 @@ public class DataBaseManager : MonoBehaviour
                     Debug.Log("아이템이 존재하지 않습니다");
                 }
             }
-            else if (data.Equals(d2))
+            else if (data.Equals(itemExists))
             {
                 if (isSave)
                 {
@@ -334,7 +334,7 @@ public class DataBaseManager : MonoBehaviour
                     Modify(_data);
                 }
             }
-            else if (data.Equals(d3))
+            else if (data.Equals(notOwner))
             {
                 Debug.Log("본인 소유의 아이템이 아닙니다");
             }
