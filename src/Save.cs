@@ -130,8 +130,7 @@ public class Save : MonoBehaviour
         // writes it.
         SaveCtrl();//xmlDoc을 만든다
 
-        string temp = Application.streamingAssetsPath + "/myblocks/";
-        FileManager.Save("블록 저장하기", "xml", temp, true, data => {
+        FileManager.Save("블록 저장하기", "xml", Application.streamingAssetsPath + "/myblocks/", true, data => {
             // Cloud upload only runs after the local file is written, and only when the dialog
             // asked for it.
             xmlDoc.Save(data.filePath);
