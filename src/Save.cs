@@ -244,9 +244,9 @@ public class Save : MonoBehaviour
         {
             GameObject go = Instantiate(Resources.Load("SaveListText"), saveListPopup.GetChild(0).GetChild(0)) as GameObject;
             DirectoryInfo di = new DirectoryInfo(files[i]);
-            string temp;
-            temp = di.Name.Replace(".xml", "");
-            go.transform.GetComponent<Text>().text = temp;
+            string fileName;
+            fileName = di.Name.Replace(".xml", "");
+            go.transform.GetComponent<Text>().text = fileName;
         }
     }
 
@@ -255,10 +255,10 @@ public class Save : MonoBehaviour
         // An empty name skips the write, the UI reset and the user data panels.
         if (inputNameTxt.text != "")
         {
-            string filePath = inputNameTxt.text;
+            string fileName = inputNameTxt.text;
                 // 이제 로컬에 저장함 
                 
-            xmlDoc.Save(Application.streamingAssetsPath + "/myblocks/" + filePath + ".xml");
+            xmlDoc.Save(Application.streamingAssetsPath + "/myblocks/" + fileName + ".xml");
 
             saveNamePanel.SetActive(false);
             save.interactable = true;
