@@ -134,7 +134,7 @@ public class BlockSort : MonoBehaviour
 
             // The seed is the block at the centre marker's truncated position. Without one,
             // nothing in the ring pass can join sb.
-            GameObject center_block = pb.Find((item) => hv(item));
+            GameObject center_block = pb.Find((item) => IsAtCenter(item));
 
             if (center_block && center_block.transform.parent.name == blocks.name) sb.Add(center_block);
 
@@ -183,11 +183,11 @@ public class BlockSort : MonoBehaviour
 
             bool isBreak = false;
 
-            // eb is retried until it is empty or a pass adds nothing. brk counts consecutive misses,
-            // and reaching eb's size ends the loop.
+            // eb is retried until it is empty or a pass adds nothing. consecutiveMisses reaching eb's
+            // size ends the loop.
             while (sb.Count < pb.Count && eb.Count > 0 && !isBreak)
             {
-                int brk = 0;
+                int consecutiveMisses = 0;
 
                 // The loop iterates over a copy because matched blocks are removed from eb during
                 // the pass.
@@ -213,15 +213,15 @@ public class BlockSort : MonoBehaviour
                             (int)item.transform.position.z == (int)block.transform.position.z &&
                             (int)item.transform.position.y == (int)block.transform.position.y - size);
 
-                    brk++;
+                    consecutiveMisses++;
 
                     if (b1 || b2 || b3 || b4 || b5 || b6)
                     {
-                        brk = 0;
+                        consecutiveMisses = 0;
                         eb.RemoveAt(eb.IndexOf(block));
                         sb.Add(block);
                     }
-                    else if (brk >= eb.Count)
+                    else if (consecutiveMisses >= eb.Count)
                     {
                         isBreak = true;
                     }
@@ -258,7 +258,7 @@ public class BlockSort : MonoBehaviour
     /// Reports whether item sits at the centre marker's position, with each coordinate truncated to
     /// int.
     /// </summary>
-    private bool hv(GameObject item)
+    private bool IsAtCenter(GameObject item)
     {
         return (int)item.transform.position.x == (int)center.transform.position.x &&
             (int)item.transform.position.z == (int)center.transform.position.z &&
