@@ -216,10 +216,10 @@ public class WorldDataManager_API : MonoBehaviour
                 // A cell that already has its marker gets no second one.
                 if (secret == 1 && !otherBlocks.Cast<Transform>().Any(t => t.localPosition == new Vector3(item.X * 200, 0.5f, item.Z * 200)))
                 {
-                    var game = Instantiate(secretObject, otherBlocks);
+                    var marker = Instantiate(secretObject, otherBlocks);
                     // Cells are 200 units apart: cell (2, -1) gets a marker at local (400, 0.5,
                     // -200).
-                    game.transform.localPosition = new Vector3(item.X * 200, 0.5f, item.Z * 200);
+                    marker.transform.localPosition = new Vector3(item.X * 200, 0.5f, item.Z * 200);
                 }
                 if (map.item_buy_url != null)
                 {
