@@ -236,14 +236,14 @@ public class detail2 : MonoBehaviour
         // The wait of one frame lets the reparenting settle before the children are listed again.
         yield return null;
 
-        Transform[] childs2 = new Transform[blocks.transform.childCount];
+        Transform[] blocksChildren = new Transform[blocks.transform.childCount];
 
-        for (int i = 0; i < childs2.Length; i++)
+        for (int i = 0; i < blocksChildren.Length; i++)
         {
-            childs2[i] = blocks.transform.GetChild(i);
+            blocksChildren[i] = blocks.transform.GetChild(i);
         }
 
-        foreach (var child in childs2)
+        foreach (var child in blocksChildren)
         {
             if (Mathf.Approximately(child.transform.position.y, currentValue))
             {
