@@ -149,8 +149,8 @@ public class ColorSelect : MonoBehaviour
         if (GameObject.FindWithTag("FocusBlock") && GameObject.FindWithTag("FocusBlock").name != "handle824_script")
         {
 
-            GameObject thiss = GameObject.FindWithTag("FocusBlock");
-            meshRenderers = thiss.GetComponentsInChildren<MeshRenderer>();
+            GameObject focusBlock = GameObject.FindWithTag("FocusBlock");
+            meshRenderers = focusBlock.GetComponentsInChildren<MeshRenderer>();
             for (int i = 0; i < meshRenderers.Length; i++)
             {
                 // Every mesh under the block is painted, not only the first.
@@ -158,7 +158,7 @@ public class ColorSelect : MonoBehaviour
             }
             // Drag keeps the recoloured material as its own so the block goes back to it later
             // rather than to the old colour.
-            thiss.GetComponent<Drag>().originalMat = colors[colorInt];
+            focusBlock.GetComponent<Drag>().originalMat = colors[colorInt];
         }
         create_script.spawnColor = colors[colorInt];
         CheckChange(colorInt);
