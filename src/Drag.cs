@@ -120,11 +120,11 @@ public class Drag : MonoBehaviour
 
         UnityEngine.Camera.main.transform.parent.parent.GetComponent<CameraRotateAlt>().isClickinig = false;
 
-        string cloneName2 = originalMat.name.Replace(" (Instance)", "");
+        string colorName = originalMat.name.Replace(" (Instance)", "");
 
-        cloneName2 = cloneName2.Replace("(Clone)", "");
+        colorName = colorName.Replace("(Clone)", "");
 
-        colorSelect_script.ColorStaters(cloneName2);
+        colorSelect_script.ColorStaters(colorName);
 
         for (int i = 0; i < meshRenderers.Length; i++)
         {
