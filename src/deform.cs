@@ -103,10 +103,10 @@ public class deform : MonoBehaviour
         foreach (var item in imageRes)
         {
             Debug.Log(item);
-            GameObject saveButton = Instantiate(Resources.Load("ImageListBtn"), saveListPopup.GetChild(0).GetChild(0)) as GameObject;
-            Texture2D itemt = item as Texture2D;
-            Debug.Log(itemt);
-            saveButton.GetComponentInChildren<Text>().text = itemt.name + ".png";
+            GameObject imageButton = Instantiate(Resources.Load("ImageListBtn"), saveListPopup.GetChild(0).GetChild(0)) as GameObject;
+            Texture2D image = item as Texture2D;
+            Debug.Log(image);
+            imageButton.GetComponentInChildren<Text>().text = image.name + ".png";
         }
     }
 
