@@ -66,8 +66,8 @@ public class StepMadeGuide : MonoBehaviour
 
         // Folder buttons are built right away, while the picker is still open; a load then deletes
         // them.
-        GameObject go = Instantiate(Resources.Load("SaveFolderListButton_Load"), saveListPopup.GetChild(0).GetChild(0)) as GameObject;
-        go.transform.GetComponentInChildren<Text>().text = "LOCAL FOLDER";
+        GameObject localFolder = Instantiate(Resources.Load("SaveFolderListButton_Load"), saveListPopup.GetChild(0).GetChild(0)) as GameObject;
+        localFolder.transform.GetComponentInChildren<Text>().text = "LOCAL FOLDER";
 
         for (int i = 0; i < save_script.folderNames.Count; i++)
         {
@@ -156,18 +156,18 @@ public class StepMadeGuide : MonoBehaviour
         
 
         // Matches only the element named for this step, so blocks must be numbered without gaps.
-        foreach (XmlNode temp in xmlDoc.SelectNodes("BlockInfo/Block" + step))
+        foreach (XmlNode blockNode in xmlDoc.SelectNodes("BlockInfo/Block" + step))
         {
             // The clone suffix added by Instantiate is removed, so the name matches the guide
             // prefab.
-            string block_name = temp.SelectSingleNode("Name").InnerText.Replace("(Clone)", "");
+            string block_name = blockNode.SelectSingleNode("Name").InnerText.Replace("(Clone)", "");
             // Read in the invariant culture, the one Save writes in, whatever the device's culture.
-            float Position_X = float.Parse(temp.SelectSingleNode("Position_X").InnerText, CultureInfo.InvariantCulture);
-            float Position_Y = float.Parse(temp.SelectSingleNode("Position_Y").InnerText, CultureInfo.InvariantCulture);
-            float Position_Z = float.Parse(temp.SelectSingleNode("Position_Z").InnerText, CultureInfo.InvariantCulture);
-            float Rotation_X = float.Parse(temp.SelectSingleNode("Rotation_X").InnerText, CultureInfo.InvariantCulture);
-            float Rotation_Y = float.Parse(temp.SelectSingleNode("Rotation_Y").InnerText, CultureInfo.InvariantCulture);
-            float Rotation_Z = float.Parse(temp.SelectSingleNode("Rotation_Z").InnerText, CultureInfo.InvariantCulture);
+            float Position_X = float.Parse(blockNode.SelectSingleNode("Position_X").InnerText, CultureInfo.InvariantCulture);
+            float Position_Y = float.Parse(blockNode.SelectSingleNode("Position_Y").InnerText, CultureInfo.InvariantCulture);
+            float Position_Z = float.Parse(blockNode.SelectSingleNode("Position_Z").InnerText, CultureInfo.InvariantCulture);
+            float Rotation_X = float.Parse(blockNode.SelectSingleNode("Rotation_X").InnerText, CultureInfo.InvariantCulture);
+            float Rotation_Y = float.Parse(blockNode.SelectSingleNode("Rotation_Y").InnerText, CultureInfo.InvariantCulture);
+            float Rotation_Z = float.Parse(blockNode.SelectSingleNode("Rotation_Z").InnerText, CultureInfo.InvariantCulture);
 
             createObject = Instantiate(Resources.Load("MadeGuideBlock/" + block_name)) as GameObject;
             createObject.transform.localPosition = new Vector3(Position_X, Position_Y, Position_Z);
