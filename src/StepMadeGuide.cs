@@ -47,9 +47,8 @@ public class StepMadeGuide : MonoBehaviour
         stepLoad.interactable = false;
         stepMade.interactable = false;
 
-        string initialPaths = Application.persistentDataPath;
         // Both callbacks turn the buttons back on, so the picker cannot leave them disabled.
-        FileManager.Load("stepMade 파일 불러오기", new[] { "xml" }, initialPaths, path =>      // 경로에 존재할 수 있은 외부파일을 불러옴.  매개변수 저장된 경로, 생성할 확장자 이름, 시작할 때의 경로, 불러온 경로를 기반으로 OnComplete()를 실행할 때 호출되는 callback 메서드
+        FileManager.Load("stepMade 파일 불러오기", new[] { "xml" }, Application.persistentDataPath, path =>      // 경로에 존재할 수 있은 외부파일을 불러옴.  매개변수 저장된 경로, 생성할 확장자 이름, 시작할 때의 경로, 불러온 경로를 기반으로 OnComplete()를 실행할 때 호출되는 callback 메서드
         {
             MadeOneCtrl(path);
             save.interactable = true;
