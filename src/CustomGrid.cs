@@ -8,8 +8,8 @@ public class CustomGrid : MonoBehaviour
     Drag drag_script;
     Vector3 truePos;
     public bool isDontGrd = false;//블럭 클릭하고 안움직이면, 한칸만 옮겨가도 격자에 맞추지 않음. 블럭이 안움직였는지 체크를 했고 움직엿다면 true
-    float isTrueX;
-    float isTrueZ;
+    float lastTrueX;
+    float lastTrueZ;
     float beforeTrueX;
     float beforeTrueZ;
     bool collision;
@@ -59,20 +59,20 @@ public class CustomGrid : MonoBehaviour
             {
                 rid = BlockScale.BSC.focusBlock.GetComponent<Rigidbody>();
                 rid.isKinematic = true;//중력 끄기
-                //현재위치 - 변하는 위치중 2이상 차이가날 경우 조건과 before 포지션 idsTrue 현재 포지션이 다를 경우 구분들 중첩으로 실행하여 중복적용 피함.
+                //현재위치 - 변하는 위치중 2이상 차이가날 경우 조건과 before 포지션 lastTrue 현재 포지션이 다를 경우 구분들 중첩으로 실행하여 중복적용 피함.
                 //블럭이 한칸씩 옮겨질때마다 그려줌
-                if (cameraRotate_script.isCameraRotStateUp && !collision && (Mathf.Abs(isTrueX - truePos.x) >= 2 || Mathf.Abs(isTrueZ - truePos.z) >= 2))
+                if (cameraRotate_script.isCameraRotStateUp && !collision && (Mathf.Abs(lastTrueX - truePos.x) >= 2 || Mathf.Abs(lastTrueZ - truePos.z) >= 2))
                 {
-                    if (beforeTrueX != isTrueX || beforeTrueZ != isTrueZ)
+                    if (beforeTrueX != lastTrueX || beforeTrueZ != lastTrueZ)
                     {
-                        BlockScale.BSC.draw2(isTrueX, isTrueZ); //before, isTrue 두개 변수를 움직이는 범위로 바꿔서 그림.
-                        Debug.Log("before=(" + beforeTrueX + "," + beforeTrueZ + ")" + "isTrue=(" + isTrueX + "," + isTrueZ + ")" + "truePos=(" + truePos.x + "," + truePos.z + ")");
-                        beforeTrueX = isTrueX;
-                        beforeTrueZ = isTrueZ;
+                        BlockScale.BSC.draw2(lastTrueX, lastTrueZ); //before, lastTrue 두개 변수를 움직이는 범위로 바꿔서 그림.
+                        Debug.Log("before=(" + beforeTrueX + "," + beforeTrueZ + ")" + "isTrue=(" + lastTrueX + "," + lastTrueZ + ")" + "truePos=(" + truePos.x + "," + truePos.z + ")");
+                        beforeTrueX = lastTrueX;
+                        beforeTrueZ = lastTrueZ;
                     }
                 }
-                isTrueX = truePos.x; //파악하는 isTrue 1 입력해줌
-                isTrueZ = truePos.z;
+                lastTrueX = truePos.x; //파악하는 lastTrue 1 입력해줌
+                lastTrueZ = truePos.z;
             }
         }
     }
