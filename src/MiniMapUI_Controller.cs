@@ -80,7 +80,7 @@ public class MiniMapUI_Controller : MonoBehaviour
             {
                 int pixel_x = min_x + i;
                 int pixel_z = min_z + j;
-                if (data_list.Find(tmp => tmp.coordinate_x == pixel_x && tmp.coordinate_z == pixel_z) != null)    // 점유된 영역 체크
+                if (data_list.Find(data => data.coordinate_x == pixel_x && data.coordinate_z == pixel_z) != null)    // 점유된 영역 체크
                 {
                     pixels[j * size + i] = Color.black;
                 }
